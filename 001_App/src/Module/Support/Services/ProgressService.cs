@@ -1,0 +1,134 @@
+using System;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using System.Reflection;
+
+namespace App.Module.Support.Services
+{
+    /// <summary>
+    /// Dialog helpers for the support module; they behave the same as the base DialogService.
+    /// </summary>
+    public class ProgressService
+    {
+        /// <summary>
+        /// Returns the chosen button's text, or "Cancel" when dismissed.
+        /// </summary>
+        public async Task<string> ActionSheet(string title, string[] buttons)
+        {
+            string result =
+                await UserDialogs.Instance.ActionSheetAsync(title, "Cancel", null, null, buttons);
+
+            return result;
+        }
+
+        /// <summary>
+        /// Returns an empty string on cancel, the same as an empty entry.
+        /// </summary>
+        public async Task<string> Prompt(string message, string text)
+        {
+            var promptConfig = new PromptConfig
+            {
+                Message = message,
+                Text = text,
+            };
+
+            var result = await UserDialogs.Instance.PromptAsync(promptConfig);
+            if (result.Ok)
+            {
+                return result.Text;
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Runs retry only on "Yes"; a null retry is ignored.
+        /// </summary>
+        public async Task Confirm(Action retry)
+        {
+            var value = await UserDialogs.Instance.ConfirmAsync("Are you sure?", "Alert", "Yes", "No");
+            if (value)
+            {
+                retry?.Invoke();
+            }
+        }
+        public async Task<bool> Confirm(string message = "Are you sure?")
+        {
+            var value = await UserDialogs.Instance.ConfirmAsync(message, "Alert", "Yes", "No");
+            return value;
+        }
+        public async Task<bool> Confirm(string title, string message, string okText, string cancelText)
+        {
+            var value = await UserDialogs.Instance.ConfirmAsync(message, title, okText, cancelText);
+            return value;
+        }
+
+        /// <summary>
+        /// Offers Retry or Cancel; retry runs only on Retry.
+        /// </summary>
+        public async Task NoConnectionAlert(Action retry)
+        {
+            var confirmed = await Acr.UserDialogs.UserDialogs.Instance.ConfirmAsync("No internet connection. Please retry.", "Alert", "Retry", "Cancel", null);
+            if (confirmed)
+            {
+                retry?.Invoke();
+            }
+        }
+
+        public Task ShowAlertAsync(string title, string message, string buttonLabel)
+        {
+            return UserDialogs.Instance.AlertAsync(message, title, buttonLabel);
+        }
+
+        public void Toast(string text)
+        {
+            UserDialogs.Instance.Toast(text);
+        }
+
+        /// <summary>
+        /// Shows loading while the task runs. If it throws, HideLoading is skipped and the overlay
+        /// stays up.
+        /// </summary>
+        public async Task<T> RunWithIndicator<T>(string text, Task<T> action)
+        {
+            var dialog = UserDialogs.Instance;
+            dialog.ShowLoading(text);
+            T res = await action;
+            dialog.HideLoading();
+            return res;
+        }
+
+        /// <summary>
+        /// Runs action on the thread pool so blocking work such as SupportService.Send does not
+        /// freeze the UI. The action must not touch UI elements.
+        /// </summary>
+        public async Task<T> RunWithIndicator<T>(string text, Func<T> action)
+        {
+            T res = await RunWithIndicator<T>(text, Task.Run(() =>
+            {
+                return action.Invoke();
+            }));
+
+            return res;
+        }
+
+        /// <summary>
+        /// Non-generic variant; an exception also leaves the overlay shown.
+        /// </summary>
+        public async Task RunWithIndicator(string text, Task action)
+        {
+            var dialog = UserDialogs.Instance;
+            dialog.ShowLoading(text);
+            await action;
+            dialog.HideLoading();
+        }
+
+        /// <summary>
+        /// Shows an alert with the given text.
+        /// </summary>
+        public Task Info(string text)
+        {
+            // No title and the default button label.
+            return UserDialogs.Instance.AlertAsync(text, null, null);
+        }
+    }
+}

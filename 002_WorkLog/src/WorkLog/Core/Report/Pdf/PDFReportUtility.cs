@@ -1,0 +1,9 @@
+namespace WorkLog.Core.Report.Pdf
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class PDFReportUtility
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace App.Module.PayWall.Services
+{
+    public class SubCheckModel
+    {
+        public DateTime ValidationDate { get; set; }
+    }
+    
+}
