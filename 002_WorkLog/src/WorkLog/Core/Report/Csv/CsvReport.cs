@@ -23,12 +23,12 @@ namespace WorkLog.Core.Report.Csv
 
             sb.AppendLine("Day,Time,Hours");
 
-            var elements = formModel.GetDays();
+            var elements = FormExt.GetDays(formModel);
 
             foreach (var element in elements)
             {
                 // Fields are not quoted, so a comma in any value moves the remaining columns.
-                sb.AppendLine($"{element.Text},{element.Start} - {element.End},{element.Value}");
+                sb.AppendLine($"{element.DayLong ?? element.Day},{element.Start} - {element.End},{element.Time}");
             }
 
             return Encoding.UTF8.GetBytes(sb.ToString());
