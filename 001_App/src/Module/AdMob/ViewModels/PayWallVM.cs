@@ -8,7 +8,6 @@ using App.Module.PayWall.Models;
 using App.Module.PayWall.Services;
 using App.Module.PayWall.Tools;
 using Xamarin.CommunityToolkit.Helpers;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,6 +1,3 @@
-using Android.App;
-using Android.Views;
-using Android.Widget;
 using Plugin.InAppBilling;
 
 namespace App.Module.PayWall.Services

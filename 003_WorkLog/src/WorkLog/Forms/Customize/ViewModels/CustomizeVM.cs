@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using WorkLog.Core.Form.Services;
 using WorkLog.Core.Form.Settings;
+using App.Forms;
 using WorkLog.Forms.Common;
 using WorkLog.Forms.Form.ViewModels;
 using WorkLog.Forms.WeekSelector.ViewModels;

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using WorkLog.Core.Form.Models;
 using WorkLog.Core.Form.Services;
 using WorkLog.Core.Form.Settings;
+using App.Forms;
 using WorkLog.Forms.Common;
 using WorkLog.Forms.WeekSelector.ViewModels;
 using WorkLog.Forms.WorkLog.ViewModels;

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Xamarin.Forms;
+using App.Forms;
 using WorkLog.Forms.Common;
 using WorkLog.Core.Form.Models;
 

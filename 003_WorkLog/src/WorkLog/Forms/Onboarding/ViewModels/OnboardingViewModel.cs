@@ -9,7 +9,7 @@ using WorkLog.Core.Form.Settings;
 
 namespace WorkLog.Forms.Onboarding.ViewModels
 {
-    public class OnboardingViewModel : Common.BaseViewModel
+    public class OnboardingViewModel : App.Forms.BaseViewModel
     {
         private readonly OnboardingService _onboardingService;
         private OnboardingSettings _settings;

@@ -80,12 +80,11 @@ namespace WorkLog.Forms.Onboarding.Views
             // Update step icon
             if (_stepIcons.ContainsKey(currentStep))
             {
-                // Step 3 is the last step, so the button reads "Get Started" there.
                 StepIcon.Text = _stepIcons[currentStep];
             }
             
             // Update continue button
-            ContinueButton.Text = currentStep == 3 ? "Get Started" : "Continue";
+            ContinueButton.Text = _viewModel.IsLastStep ? "Get Started" : "Continue";
             
             // Show/hide week configuration panel
             WeekConfigurationPanel.IsVisible = currentStep == 2;

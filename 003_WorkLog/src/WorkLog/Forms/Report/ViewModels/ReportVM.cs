@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using WorkLog.Core.Form.Settings;
 using WorkLog.Core.Report.Models;
 using WorkLog.Core.Report.Services;
+using App.Forms;
 using WorkLog.Forms.Common;
 using WorkLog.Forms.Customize.Views;
 using WorkLog.Forms.Form.ViewModels;

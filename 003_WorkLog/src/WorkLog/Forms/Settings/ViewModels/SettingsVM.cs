@@ -13,13 +13,10 @@ using App.Module.PayWall.Tools;
 using App.Module.Support;
 using App.Module.Support.Models;
 
-using WorkLog.Core.Data.Models;
-using WorkLog.Core.Data.ViewModels;
 using WorkLog.Core.Form.Models;
-using WorkLog.Core.Form.ViewModels;
 using WorkLog.Core.Form.Services;
 using WorkLog.Core.Form.Settings;
-using WorkLog.Core.Form.Validation;
+using App.Forms;
 using WorkLog.Forms.Common;
 using WorkLog.Forms.Customize.Views;
 using WorkLog.Forms.Share.ViewModels;

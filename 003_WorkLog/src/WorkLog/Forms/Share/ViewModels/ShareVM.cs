@@ -10,6 +10,7 @@ using WorkLog.Core.Report.Services;
 using WorkLog.Core.Form.Settings;
 using WorkLog.Core.Form.Services;
 
+using App.Forms;
 using WorkLog.Forms.Common;
 using WorkLog.Forms.Report.ViewModels;
 using WorkLog.Forms.Share.Utils;

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using WorkLog.Core.Form.Services;
 using WorkLog.Core.Form.Settings;
+using App.Forms;
 using WorkLog.Forms.Common;
 using Xamarin.Forms;
 

@@ -1,5 +1,6 @@
 using System;
 using WorkLog.Forms.Form.ViewModels;
+using App.Forms;
 using WorkLog.Forms.Common;
 using Xamarin.Forms;
 using WorkLog.Core.Form.Models;

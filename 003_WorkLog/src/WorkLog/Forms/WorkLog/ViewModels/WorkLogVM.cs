@@ -1,3 +1,4 @@
+using App.Forms;
 using WorkLog.Forms.Common;
 using Xamarin.Forms;
 

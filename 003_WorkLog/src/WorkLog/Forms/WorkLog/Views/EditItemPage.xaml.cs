@@ -1,5 +1,3 @@
-using WorkLog.Core.Models;
-using WorkLog.Core.Services.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
 using Xamarin.Forms.Xaml;

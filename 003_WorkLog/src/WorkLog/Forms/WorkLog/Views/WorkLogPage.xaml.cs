@@ -2,7 +2,6 @@ using WorkLog.Forms.Form.Views;
 using WorkLog.Forms.Report.Views;
 using WorkLog.Forms.WeekSelector.Views;
 using WorkLog.Forms.WorkLog.ViewModels;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 
 namespace WorkLog.Forms.WorkLog.Views

@@ -1,7 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using WorkLog.Forms.Common.Models;
-using WorkLog.Core.Common.Models;
 
 namespace WorkLog.Forms.XForm.Views
 {

@@ -1,0 +1,8 @@
+namespace App.Tools
+{
+    public enum PurchaseType
+    {
+        subscription,
+        Inapp
+    }
+}
