@@ -28,7 +28,7 @@ namespace WorkLog.Core.Report.Csv
             foreach (var element in elements)
             {
                 // Fields are not quoted, so a comma in any value moves the remaining columns.
-                sb.AppendLine($"{element.DayLong ?? element.Day},{element.Start} - {element.End},{element.Time}");
+                sb.AppendLine($"{element.Day},{element.Start} - {element.End},{element.Time}");
             }
 
             return Encoding.UTF8.GetBytes(sb.ToString());

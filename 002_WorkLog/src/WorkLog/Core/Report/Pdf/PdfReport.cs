@@ -468,7 +468,7 @@ namespace WorkLog.Core.Report.Pdf
             if (logo.Width < logo.Height)
             {
                 height = logoSize / 2;
-                width = logo.Width / height * logo.Width;
+                width = logo.Width / logo.Height * height;
             }
 
             if (logo.Width > logo.Height)
