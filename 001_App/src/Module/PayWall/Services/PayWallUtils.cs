@@ -24,7 +24,8 @@ namespace App.Module.PayWall.Services
         /// </summary>
         public static PayWallModel GetOne(string id)
         {
-            var url = $"https://paywalls.example/paywalls/{id}.json";
+            // The paywall server is a setting; the address written here is its default.
+            var url = $"{System.Environment.GetEnvironmentVariable("WORKLOG_PAYWALL_SERVER") ?? "https://paywalls.example"}/paywalls/{id}.json";
             try
             {
                 var json = _webClient.DownloadString(url);

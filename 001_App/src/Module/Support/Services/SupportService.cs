@@ -16,7 +16,8 @@ namespace App.Module.Support.Services
     {
         #region Base
 
-        private readonly string _serverUrl = "https://support-api.example/";
+        // The support server is a setting; the address written here is its default.
+        private readonly string _serverUrl = Environment.GetEnvironmentVariable("WORKLOG_SUPPORT_SERVER") ?? "https://support-api.example/";
         private const string _mediaType = "application/json";
 
         /// <summary>
