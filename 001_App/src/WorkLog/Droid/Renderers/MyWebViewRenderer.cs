@@ -4,6 +4,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Content;
 
+[assembly: ExportRenderer(typeof(PDFWebView), typeof(WorkLog.Droid.Renderers.MyWebViewRenderer))]
+
 namespace WorkLog.Droid.Renderers
 {
     public class MyWebViewRenderer : WebViewRenderer
@@ -13,7 +15,7 @@ namespace WorkLog.Droid.Renderers
 
         }
 
-        protected override void OnElementChanged(ElementChangedEventArgs<WebView> e)
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.WebView> e)
         {
 
             base.OnElementChanged(e);
