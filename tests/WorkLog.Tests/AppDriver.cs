@@ -42,6 +42,8 @@ namespace WorkLog.Tests
             // The paywall and its store prices are cached for the process's lifetime.
             typeof(PayWallUtils).GetField("_payWall", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(PayWallUtils).GetField("_foundProducts", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<InAppBillingProduct>());
+            // A real app is created once a process; here each test's app gets new services for its HOME.
+            ((System.Collections.IDictionary)typeof(DependencyService).GetField("DependencyImplementations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             HeadlessPlatform.Init();
             HeadlessPlatform.Clear();
             HeadlessPlatform.Answer = null;
