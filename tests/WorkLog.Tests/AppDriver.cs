@@ -43,7 +43,12 @@ namespace WorkLog.Tests
             typeof(PayWallUtils).GetField("_payWall", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(PayWallUtils).GetField("_foundProducts", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<InAppBillingProduct>());
             // A real app is created once a process; here each test's app gets new services for its HOME.
-            ((System.Collections.IDictionary)typeof(DependencyService).GetField("DependencyImplementations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            // The platform's system resources stay.
+            var services = (System.Collections.IDictionary)typeof(DependencyService).GetField("DependencyImplementations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            foreach (var service in services.Keys.Cast<Type>().Where(t => t != typeof(Xamarin.Forms.Internals.ISystemResourcesProvider)).ToList())
+            {
+                services.Remove(service);
+            }
             HeadlessPlatform.Init();
             HeadlessPlatform.Clear();
             HeadlessPlatform.Answer = null;
