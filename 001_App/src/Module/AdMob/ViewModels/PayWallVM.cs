@@ -60,7 +60,7 @@ namespace App.Module.AdMob.ViewModels
                     product.button.text = product.button.text.Replace("{price}", platformProduct.defaultPrice);
                 }
                 // If defaultPrice is still null because the store lookup found nothing, Replace
-                // throws, so every listed product needs a store price first.
+                // removes "{price}", so the plan shows its price text without an amount.
                 product.price = platformProduct.price.Replace("{price}", platformProduct.defaultPrice);
                 product.originalPrice = platformProduct.originalPrice;
                 products.Add(product);

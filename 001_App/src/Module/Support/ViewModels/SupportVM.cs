@@ -71,15 +71,17 @@ namespace App.Module.Support.ViewModels
 
             var supportService = new SupportService();
 
-            // Prefixes the title into the message itself. A second attempt after a failure adds
-            // the prefix again, because Model.message keeps the earlier one.
+            // Prefixes the title into the message for the send only; Model.message gets back what
+            // was typed, so a second attempt after a failure is prefixed once.
+            var message = Model.message;
             if (!string.IsNullOrEmpty(WindowTitle))
             {
-                Model.message = WindowTitle + ":" + Model.message;
+                Model.message = WindowTitle + ":" + message;
             }
 
             // Send blocks on HTTP, so it runs off the UI thread behind the indicator.
             bool result = await DialogService.RunWithIndicator("", () => { return supportService.Send(Model); });
+            Model.message = message;
             if (result)
             {
                 // Closes the popup before the confirmation alert so the alert is not covered by
