@@ -77,16 +77,11 @@ namespace Plugin.InAppBilling
         }
 
         /// <summary>
-        /// Throws AlreadyOwned when a purchased one of that product and type is held; otherwise
-        /// null (not paid) unless ApprovePurchases is set, when the purchase is recorded
+        /// Null (not paid) unless ApprovePurchases is set, when the purchase is recorded
         /// unacknowledged with a new token.
         /// </summary>
         public Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType)
         {
-            if (_purchases.Any(p => p.Type == itemType && p.Purchase.ProductId == productId && p.Purchase.State == PurchaseState.Purchased))
-            {
-                throw new InAppBillingPurchaseException(PurchaseError.AlreadyOwned);
-            }
             if (!ApprovePurchases)
             {
                 return Task.FromResult<InAppBillingPurchase>(null);

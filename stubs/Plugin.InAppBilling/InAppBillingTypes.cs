@@ -16,8 +16,7 @@ namespace Plugin.InAppBilling
     public enum PurchaseState
     {
         Unknown,
-        Purchased,
-        Canceled
+        Purchased
     }
 
     public enum PurchaseError
