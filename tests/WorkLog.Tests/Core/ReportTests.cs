@@ -81,15 +81,18 @@ namespace WorkLog.Tests.Core
         [Fact]
         public void CsvHasTheWeekLineAndOneRowPerDay()
         {
+            _form.Elements[1].Hide = true;
+            _form.Elements[5].NoWork = true;
+
             var lines = Encoding.UTF8.GetString(CsvReport.Export(_form, null)).Split(Environment.NewLine);
 
-            Assert.Equal(11, lines.Length);
+            Assert.Equal(10, lines.Length);
             Assert.Equal("Week,Week, Oct 1 - Oct 20,", lines[0]);
             Assert.Equal("Day,Time,Hours", lines[1]);
-            Assert.Equal("Sun,09:00:00 - 09:00:00,0", lines[2]);
-            Assert.Equal("Mon,09:00:00 - 17:00:00,8", lines[3]);
-            Assert.Equal("Sun,09:00:00 - 09:00:00,0", lines[9]);
-            Assert.Equal("", lines[10]);
+            Assert.Equal("Mon,09:00:00 - 17:00:00,8", lines[2]);
+            Assert.Equal("Thu,09:00:00 - 17:00:00,0", lines[5]);
+            Assert.Equal("Sun,09:00:00 - 09:00:00,0", lines[8]);
+            Assert.Equal("", lines[9]);
         }
 
         [Fact]
