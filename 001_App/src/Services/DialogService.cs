@@ -84,15 +84,20 @@ namespace App.Services
 
         /// <summary>
         /// Shows a loading overlay while the given task runs. The task has usually started before
-        /// this call. If it throws, HideLoading is skipped and the overlay stays up.
+        /// this call. If it throws, the overlay is hidden and the exception passes on.
         /// </summary>
         public async Task<T> RunWithIndicator<T>(string text, Task<T> action)
         {
             var dialog = UserDialogs.Instance;
             dialog.ShowLoading(text);
-            T res = await action;
-            dialog.HideLoading();
-            return res;
+            try
+            {
+                return await action;
+            }
+            finally
+            {
+                dialog.HideLoading();
+            }
         }
 
         /// <summary>
@@ -110,15 +115,20 @@ namespace App.Services
         }
 
         /// <summary>
-        /// Same as the generic version without a result; an exception also leaves the overlay
-        /// shown.
+        /// Same as the generic version without a result; an exception also hides the overlay.
         /// </summary>
         public async Task RunWithIndicator(string text, Task action)
         {
             var dialog = UserDialogs.Instance;
             dialog.ShowLoading(text);
-            await action;
-            dialog.HideLoading();
+            try
+            {
+                await action;
+            }
+            finally
+            {
+                dialog.HideLoading();
+            }
         }
 
         /// <summary>

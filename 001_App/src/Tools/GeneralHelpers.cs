@@ -18,7 +18,7 @@ namespace App.Tools
             span.Duration().Minutes > 0 ? string.Format("{0:0} min ", span.Minutes) : string.Empty,
             span.Duration().Seconds > 0 ? string.Format("{0:0} sec", span.Seconds) : string.Empty);
 
-            if (formatted.EndsWith(", ")) formatted = formatted.Substring(0, formatted.Length - 2);
+            if (formatted.EndsWith(" ")) formatted = formatted.Substring(0, formatted.Length - 1);
 
             if (string.IsNullOrEmpty(formatted)) formatted = "0 sec";
             

@@ -85,16 +85,21 @@ namespace App.Module.Support.Services
         }
 
         /// <summary>
-        /// Shows loading while the task runs. If it throws, HideLoading is skipped and the overlay
-        /// stays up.
+        /// Shows loading while the task runs. If it throws, the overlay is hidden and the exception
+        /// passes on.
         /// </summary>
         public async Task<T> RunWithIndicator<T>(string text, Task<T> action)
         {
             var dialog = UserDialogs.Instance;
             dialog.ShowLoading(text);
-            T res = await action;
-            dialog.HideLoading();
-            return res;
+            try
+            {
+                return await action;
+            }
+            finally
+            {
+                dialog.HideLoading();
+            }
         }
 
         /// <summary>
@@ -112,14 +117,20 @@ namespace App.Module.Support.Services
         }
 
         /// <summary>
-        /// Non-generic variant; an exception also leaves the overlay shown.
+        /// Non-generic variant; an exception also hides the overlay.
         /// </summary>
         public async Task RunWithIndicator(string text, Task action)
         {
             var dialog = UserDialogs.Instance;
             dialog.ShowLoading(text);
-            await action;
-            dialog.HideLoading();
+            try
+            {
+                await action;
+            }
+            finally
+            {
+                dialog.HideLoading();
+            }
         }
 
         /// <summary>
