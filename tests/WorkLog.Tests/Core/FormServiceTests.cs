@@ -53,6 +53,19 @@ namespace WorkLog.Tests.Core
         }
 
         [Fact]
+        public void ALogoInASubfolderOfDocumentsIsCopiedIntoTheNewSheetsFolder()
+        {
+            var settings = new XSettingsService().Get();
+            XSettingsUtils.Set(settings, "general_company_logo", "logos/logo.png");
+            Directory.CreateDirectory(Path.Combine(_home.Documents, "logos"));
+            File.WriteAllText(Path.Combine(_home.Documents, "logos", "logo.png"), "logo");
+
+            new FormService().GetDefault(FormDir.GetFormDirectory("week"), settings, new DateTime(2025, 1, 5));
+
+            Assert.Equal("logo", File.ReadAllText(Path.Combine(_home.Documents, "Forms", "week", "logos", "logo.png")));
+        }
+
+        [Fact]
         public void SavedSheetComesBackFromItsFolder()
         {
             var form = NewSheet();

@@ -5,6 +5,7 @@ using System.Linq;
 using WorkLog.Core.Form.Models;
 using WorkLog.Core.Form.Services;
 using WorkLog.Core.Form.Settings;
+using WorkLog.Core.Form.Tools;
 using WorkLog.Core.Report.Pdf;
 using Xunit;
 
@@ -66,7 +67,7 @@ namespace WorkLog.Tests.Core
             Assert.Equal(4, lines.Count(l => l == "8 h"));
             Assert.Equal(1, lines.Count(l => l == "0 h"));
             Assert.Contains("sick", lines);
-            Assert.Contains("Week, Oct 1 - Oct 20", lines);
+            Assert.Contains("Jan 06, 2025 - Jan 12, 2025", lines);
             Assert.Contains("Notes", lines);
             Assert.Contains("Page 1", lines);
         }
@@ -82,6 +83,23 @@ namespace WorkLog.Tests.Core
                 "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
 
             Assert.Equal(1, PdfText.ImageCount(PdfReport.ExportToPdf(_settings, _form, null)));
+        }
+
+        [Theory]
+        [InlineData("content/p.png", "content/p.png", "content/p.png")]
+        [InlineData("content/p.png", null)]
+        public void InlinePhotosFillWholeRowsSoTheRowsAfterThemKeepTheirColumns(params string[] photos)
+        {
+            var folder = FormDir.GetFormDirectory(_form.Id);
+            File.WriteAllBytes(Path.Combine(FormDir.GetContentDirectory(folder), "p.png"), Convert.FromBase64String(
+                "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
+            _form.Elements[2].Elements.AddRange(photos.Select(p => new ElementModel { Value = p }));
+            _form.Elements.Single(el => el.Type == "total_pay").Value = "240.00";
+
+            var pdf = PdfReport.ExportToPdf(_settings, _form, folder);
+
+            Assert.Contains("240.00", PdfText.Read(pdf).Split('\n'));
+            Assert.Equal(2 * photos.Count(p => p != null), PdfText.ImageCount(pdf));
         }
 
         [Fact]

@@ -87,7 +87,7 @@ namespace WorkLog.Tests.Core
             var lines = Encoding.UTF8.GetString(CsvReport.Export(_form, null)).Split(Environment.NewLine);
 
             Assert.Equal(10, lines.Length);
-            Assert.Equal("Week,Week, Oct 1 - Oct 20,", lines[0]);
+            Assert.Equal("Week,\"Jan 06, 2025 - Jan 12, 2025\",", lines[0]);
             Assert.Equal("Day,Time,Hours", lines[1]);
             Assert.Equal("Mon,09:00:00 - 17:00:00,8", lines[2]);
             Assert.Equal("Thu,09:00:00 - 17:00:00,0", lines[5]);

@@ -122,10 +122,11 @@ namespace WorkLog.Core.Form.Services
 
                 FormDir.GetContentDirectory(formDirectory);
                 // The setting value is a path relative to Documents and is reused as the same
-                // relative path under the form folder.
+                // relative path under the form folder, whose subfolders are made as needed.
                 var destPath = Path.Combine(formDirectory, content);
                 if (File.Exists(srcPath) && !File.Exists(destPath))
                 {
+                    Directory.CreateDirectory(Path.GetDirectoryName(destPath));
                     File.Copy(srcPath, destPath);
                 }
             }
@@ -159,7 +160,10 @@ namespace WorkLog.Core.Form.Services
                 Text = "Form",
             };
 
-            AddElement(form, "header", "Week, Oct 1 - Oct 20", "week_name", "", "");
+            // The week's seven days as the week selector titles them: from the Monday after
+            // firstDay, or from firstDay when weeks start on Sunday.
+            var weekStart = XSettingsUtils.GetBool(settings, "general_week_starts_on_monday", true) ? firstDay.AddDays(1) : firstDay;
+            AddElement(form, "header", $"{weekStart:MMM dd, yyy} - {weekStart.AddDays(6):MMM dd, yyy}", "week_name", "", "");
             // Eight days are added, Sun through the next Sun, firstDay plus 0 to 7 days. Weekend
             // days start and end at 9:00, so their Time is 0. Weekdays get 9 to 17, which is 8
             // hours.

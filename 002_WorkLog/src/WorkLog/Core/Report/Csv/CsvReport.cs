@@ -19,7 +19,7 @@ namespace WorkLog.Core.Report.Csv
 
             if (weekElement != null)
             {
-                sb.AppendLine("Week," + weekElement.Text + ",");
+                sb.AppendLine("Week," + Field(weekElement.Text) + ",");
             }
 
             sb.AppendLine("Day,Time,Hours");
@@ -28,11 +28,19 @@ namespace WorkLog.Core.Report.Csv
 
             foreach (var element in elements)
             {
-                // Fields are not quoted, so a comma in any value moves the remaining columns.
-                sb.AppendLine($"{element.Day},{element.Start} - {element.End},{(element.NoWork ? 0 : element.Time)}");
+                // A field with a comma, such as hours in a culture with a decimal comma, is quoted.
+                sb.AppendLine($"{Field(element.Day)},{element.Start} - {element.End},{Field((element.NoWork ? 0 : element.Time).ToString())}");
             }
 
             return Encoding.UTF8.GetBytes(sb.ToString());
+        }
+
+        /// <summary>
+        /// Quotes a field that holds a comma, a quote or a line break, doubling its quotes.
+        /// </summary>
+        private static string Field(string value)
+        {
+            return string.IsNullOrEmpty(value) || value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0 ? value : "\"" + value.Replace("\"", "\"\"") + "\"";
         }
     }
 }

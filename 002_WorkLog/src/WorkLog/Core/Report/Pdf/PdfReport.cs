@@ -278,14 +278,15 @@ namespace WorkLog.Core.Report.Pdf
                     }
 
 
-                    // Up to six inline photos per element, filled in rows of three; each row must
-                    // be completed or the table's columns shift.
+                    // Up to six inline photos per element, filled in rows of three in a grid that
+                    // spans the whole row; each grid row must be completed or it is dropped.
                     if (addPhotos && element.Elements.Any())
                     {
                         var halfEmpty = 0;
                         var imageCounter = 0;
                         var elementsCount = 6;
-                        var totalElements = element.Elements.Count;
+                        var totalElements = element.Elements.Count(el => el.Value != null);
+                        var photoTable = new PdfPTable(3);
 
                         foreach (var item in element.Elements)
                         {
@@ -299,7 +300,7 @@ namespace WorkLog.Core.Report.Pdf
                                 var cell = InsertImageToCellHelper(Path.Combine(formDirectory, item.Value));
                                 SetUpCellProperties(cell, 5, 0.5f, PdfPCell.ALIGN_CENTER, PdfPCell.ALIGN_MIDDLE);
                                 HideBorderHelper(cell, imageCounter);
-                                table.AddCell(cell);
+                                photoTable.AddCell(cell);
                                 imageCounter++;
                             }
                         }
@@ -311,8 +312,8 @@ namespace WorkLog.Core.Report.Pdf
                             halfEmpty = 3 - totalElements;
                         }
 
-                        // Exactly 3 or 6 or more photos need no padding; padding counts all
-                        // children, including ones without a value.
+                        // Exactly 3 or 6 or more photos need no padding; children without a value
+                        // add no photo and are not counted.
                         if (totalElements < elementsCount && totalElements > 3)
                         {
                             halfEmpty = elementsCount - totalElements;
@@ -325,9 +326,14 @@ namespace WorkLog.Core.Report.Pdf
                             var emptyImageCell = new PdfPCell(new Phrase(string.Empty));
                             emptyImageCell.MinimumHeight = 25f;
                             HideBorderHelper(emptyImageCell, imageCounter);
-                            table.AddCell(emptyImageCell);
+                            photoTable.AddCell(emptyImageCell);
                             imageCounter++;
                         }
+
+                        var photoCell = new PdfPCell(photoTable);
+                        photoCell.Colspan = addNotes ? 4 : 3;
+                        SetUpCellProperties(photoCell, 0, 0, PdfPCell.ALIGN_CENTER, PdfPCell.ALIGN_MIDDLE);
+                        table.AddCell(photoCell);
                     }
                 }
 
