@@ -36,6 +36,8 @@ namespace WorkLog.Forms.Onboarding.ViewModels
             // Raised after the load so bound radio buttons pick up the stored choice instead of
             // the Monday fallback.
             OnPropertyChanged(nameof(WeekStartDay));
+            OnPropertyChanged(nameof(StartsOnMonday));
+            OnPropertyChanged(nameof(StartsOnSunday));
         }
 
         public ObservableCollection<OnboardingStep> OnboardingSteps { get; set; }
