@@ -17,6 +17,9 @@ namespace WorkLog.Tests.Core
         private readonly XSettingsModel _settings;
         private readonly FormModel _form;
 
+        /// <summary>A 1x1 PNG, for a logo or a photo.</summary>
+        private const string Png = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==";
+
         public PdfReportTests()
         {
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -79,8 +82,7 @@ namespace WorkLog.Tests.Core
             Assert.Equal(0, PdfText.ImageCount(PdfReport.ExportToPdf(_settings, _form, null)));
 
             Directory.CreateDirectory(Path.Combine(_home.Documents, "Settings", "content"));
-            File.WriteAllBytes(Path.Combine(_home.Documents, "Settings", "content", "logo.png"), Convert.FromBase64String(
-                "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
+            File.WriteAllBytes(Path.Combine(_home.Documents, "Settings", "content", "logo.png"), Convert.FromBase64String(Png));
 
             Assert.Equal(1, PdfText.ImageCount(PdfReport.ExportToPdf(_settings, _form, null)));
         }
@@ -91,8 +93,7 @@ namespace WorkLog.Tests.Core
         public void InlinePhotosFillWholeRowsSoTheRowsAfterThemKeepTheirColumns(params string[] photos)
         {
             var folder = FormDir.GetFormDirectory(_form.Id);
-            File.WriteAllBytes(Path.Combine(FormDir.GetContentDirectory(folder), "p.png"), Convert.FromBase64String(
-                "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
+            File.WriteAllBytes(Path.Combine(FormDir.GetContentDirectory(folder), "p.png"), Convert.FromBase64String(Png));
             _form.Elements[2].Elements.AddRange(photos.Select(p => new ElementModel { Value = p }));
             _form.Elements.Single(el => el.Type == "total_pay").Value = "240.00";
 
