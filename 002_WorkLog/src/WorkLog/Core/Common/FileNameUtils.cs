@@ -11,13 +11,11 @@ namespace WorkLog.Core.Common
         /// Uses the file_name setting plus the extension. Path.GetFileName drops any directory part
         /// a user typed, for example "a/b" with ".pdf" gives "b.pdf".
         /// </summary>
-        public static string GetFileName(FormModel formModel, string extention)
+        public static string GetFileName(FormModel formModel, string extension)
         {
             var settings = formModel.Settings;
-            var issuesString = "";
-            var siteNo = "";
 
-            return Path.GetFileName(XSettingsUtils.Get(settings, "file_name", "hourstracker") + issuesString + siteNo + extention);
+            return Path.GetFileName(XSettingsUtils.Get(settings, "file_name", "hourstracker") + extension);
         }
     }
 }

@@ -54,18 +54,17 @@ namespace WorkLog.Core.Report.Pdf
                 // too.
                 if (addPageNumbers)
                 {
-                    var pageEventHandle = new PageEventHelper();
-                    writer.PageEvent = pageEventHandle;
+                    writer.PageEvent = new PageEventHelper();
                 }
 
                 doc.Open();
 
                 // Create fonts
-                var consolas = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, BaseFont.EMBEDDED);
+                var helvetica = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, BaseFont.EMBEDDED);
 
-                Font bigTitleFont = new Font(consolas, 14, Font.BOLD);
-                Font titleFont = new Font(consolas, 11, Font.NORMAL);
-                Font headerFont = new Font(consolas, 10, Font.NORMAL);
+                Font bigTitleFont = new Font(helvetica, 14, Font.BOLD);
+                Font titleFont = new Font(helvetica, 11, Font.NORMAL);
+                Font headerFont = new Font(helvetica, 10, Font.NORMAL);
 
                 // Create colors
                 BaseColor grayColor = new BaseColor(242, 242, 242);
@@ -73,9 +72,9 @@ namespace WorkLog.Core.Report.Pdf
                 BaseColor redColor = new BaseColor(233, 83, 75);
                 BaseColor darkGreenColor = new BaseColor(22, 185, 34);
 
-                // Create empty cells settings
-                var emptyTable = new PdfPTable(3);
-                emptyTable.WidthPercentage = 100;
+                // Create the title row: logo, title and an empty cell
+                var titleTable = new PdfPTable(3);
+                titleTable.WidthPercentage = 100;
 
                 // Logo 
                 var companyLogo = XSettingsUtils.Get(settings, "general_company_logo", "");
@@ -94,19 +93,19 @@ namespace WorkLog.Core.Report.Pdf
                     : InsertLogoToCellHelper(logoImagePath);
 
                 SetUpCellProperties(logoImageCell, 10, 0, PdfPCell.ALIGN_CENTER, PdfPCell.ALIGN_MIDDLE);
-                emptyTable.AddCell(logoImageCell);
+                titleTable.AddCell(logoImageCell);
 
                 // Time Sheet
                 var timeSheetCell = new PdfPCell(new Paragraph(XSettingsUtils.Get(settings, "terms_title", "Hours Report"), bigTitleFont));
                 SetUpCellProperties(timeSheetCell, 10, 0, PdfPCell.ALIGN_CENTER, PdfPCell.ALIGN_MIDDLE);
-                emptyTable.AddCell(timeSheetCell);
+                titleTable.AddCell(timeSheetCell);
 
                 // Empty
                 var emptyCell = new PdfPCell(new Phrase(string.Empty));
                 SetUpCellProperties(emptyCell, 10, 0, PdfPCell.ALIGN_CENTER, PdfPCell.ALIGN_MIDDLE);
-                emptyTable.AddCell(emptyCell);
+                titleTable.AddCell(emptyCell);
 
-                doc.Add(emptyTable);
+                doc.Add(titleTable);
 
                 // A fourth column is added only when notes are shown; every row below must add the
                 // same cell count.
@@ -250,23 +249,23 @@ namespace WorkLog.Core.Report.Pdf
 
                         // Total time shows "value h"; total pay instead shows "value currency"
                         // with "$" removed when a currency is set.
-                        var hours = element.Value + " h";
+                        var total = element.Value + " h";
 
                         if (element.Type == "total_pay")
                         {
-                            hours = $"{element.Value} {currency}";
+                            total = $"{element.Value} {currency}";
 
                             if (!string.IsNullOrEmpty(currency))
                             {
-                                hours = hours.Replace("$", "");
+                                total = total.Replace("$", "");
                             }
                         }
 
-                        var hoursCell = new PdfPCell(new Phrase(hours, headerFont));
-                        hoursCell.MinimumHeight = 25f;
-                        SetUpCellProperties(hoursCell, 5, 0.5f, PdfPCell.ALIGN_CENTER, PdfPCell.ALIGN_MIDDLE);
-                        hoursCell.BackgroundColor = grayColor;
-                        table.AddCell(hoursCell);
+                        var totalCell = new PdfPCell(new Phrase(total, headerFont));
+                        totalCell.MinimumHeight = 25f;
+                        SetUpCellProperties(totalCell, 5, 0.5f, PdfPCell.ALIGN_CENTER, PdfPCell.ALIGN_MIDDLE);
+                        totalCell.BackgroundColor = grayColor;
+                        table.AddCell(totalCell);
 
                         if (addNotes)
                         {
@@ -282,15 +281,15 @@ namespace WorkLog.Core.Report.Pdf
                     // spans the whole row; each grid row must be completed or it is dropped.
                     if (addPhotos && element.Elements.Any())
                     {
-                        var halfEmpty = 0;
+                        var emptyCells = 0;
                         var imageCounter = 0;
-                        var elementsCount = 6;
-                        var totalElements = element.Elements.Count(el => el.Value != null);
+                        var maxPhotos = 6;
+                        var photoCount = element.Elements.Count(el => el.Value != null);
                         var photoTable = new PdfPTable(3);
 
                         foreach (var item in element.Elements)
                         {
-                            if (imageCounter == elementsCount)
+                            if (imageCounter == maxPhotos)
                             {
                                 break;
                             }
@@ -307,21 +306,21 @@ namespace WorkLog.Core.Report.Pdf
 
                         // Pads one short row, e.g. 2 photos plus 1 blank cell; 4 or 5 photos pad
                         // to 6.
-                        if (totalElements < 3)
+                        if (photoCount < 3)
                         {
-                            halfEmpty = 3 - totalElements;
+                            emptyCells = 3 - photoCount;
                         }
 
                         // Exactly 3 or 6 or more photos need no padding; children without a value
                         // add no photo and are not counted.
-                        if (totalElements < elementsCount && totalElements > 3)
+                        if (photoCount < maxPhotos && photoCount > 3)
                         {
-                            halfEmpty = elementsCount - totalElements;
+                            emptyCells = maxPhotos - photoCount;
                         }
 
                         // imageCounter keeps growing so padding cells get the right border side
                         // for their slot.
-                        for (var i = 0; i < halfEmpty; i++)
+                        for (var i = 0; i < emptyCells; i++)
                         {
                             var emptyImageCell = new PdfPCell(new Phrase(string.Empty));
                             emptyImageCell.MinimumHeight = 25f;
