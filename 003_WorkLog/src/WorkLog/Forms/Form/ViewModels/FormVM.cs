@@ -68,7 +68,7 @@ namespace WorkLog.Forms.Form.ViewModels
         {
             var settingsService = DependencyService.Get<XSettingsService>();
             var settings = settingsService.Get();
-            var start_on_monday = XSettingsUtils.GetBool(settings, "general_week_starts_on_monday", true);
+            var startsOnMonday = XSettingsUtils.GetBool(settings, "general_week_starts_on_monday", true);
 
             // A week with no saved sheet falls back to a default sheet dated from the first day of
             // the selected week.
@@ -76,19 +76,19 @@ namespace WorkLog.Forms.Form.ViewModels
 
             if (form == null)
             {
-                var weekSelectorSelectedWeek = WorkflowVM.WeekSelectorVM;
-                var weekStartDate = DateTimeUtils.GetFirstDayOfWeek(weekSelectorSelectedWeek.CurrentYear, weekSelectorSelectedWeek.CurrentWeek);
+                var weekSelector = WorkflowVM.WeekSelectorVM;
+                var weekStartDate = DateTimeUtils.GetFirstDayOfWeek(weekSelector.CurrentYear, weekSelector.CurrentWeek);
 
                 form = _formService.GetDefault(WorkflowVM.FormDirectory, settings, weekStartDate);
             }
 
             // set the first day of the week based on the settings
-            form.Elements[1].Hide = start_on_monday;
+            form.Elements[1].Hide = startsOnMonday;
 
-            /// show the correct form days
-            form.Elements[8].Hide = !start_on_monday;
+            // show the correct form days
+            form.Elements[8].Hide = !startsOnMonday;
 
-            /// set the title
+            // set the title
             form.Elements.FirstOrDefault(el => el.Name == "week_name").Text = WorkflowVM.WeekSelectorVM.GetWeekTitle();
 
             // Form keeps every element, hidden ones included, so Save writes the whole sheet;

@@ -33,9 +33,8 @@ namespace WorkLog.Forms.Form.Views
             listView.SelectedItem = null;
             if (element.Type == "rate_hourly")
             {
-                var temp = element.Value;
                 // The prompt opens with the current rate filled in.
-                var dialog = new PromptConfig() { Message = "Hourly Rate", Text = temp, InputType = InputType.DecimalNumber };
+                var dialog = new PromptConfig() { Message = "Hourly Rate", Text = element.Value, InputType = InputType.DecimalNumber };
                 var result = await UserDialogs.Instance.PromptAsync(dialog);
                 if (result.Ok)
                 {

@@ -71,7 +71,7 @@ namespace WorkLog.Forms.Job.ViewModels
         {
             // Only an ElementModel parameter reaches the confirmation prompt; any other value,
             // including null, returns without asking.
-            if (!(param is ElementModel issue))
+            if (!(param is ElementModel job))
                 return;
 
             await DialogService.Confirm("Please confirm to delete?");

@@ -9,9 +9,9 @@ namespace WorkLog.Forms.Job.Views
     {
         JobListVM _vm;
 
-        public JobListView(JobListVM issueListVM)
+        public JobListView(JobListVM jobListVM)
         {
-            _vm = issueListVM;
+            _vm = jobListVM;
             // Any property change on the view model refreshes the empty-state panel, whatever
             // property changed.
             _vm.PropertyChanged += (ss, ee) =>

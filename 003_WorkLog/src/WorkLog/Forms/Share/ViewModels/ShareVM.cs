@@ -115,14 +115,14 @@ namespace WorkLog.Forms.Share.ViewModels
             string format = param as string ?? "";
             App.Tools.AppAnalytics.TrackEvent("export-" + format);
 
-            FormModel WorkflowForm = this._workflowVM.FormVM.Form;
-            string WorkflowFormDirectory = _workflowVM.FormDirectory;
+            FormModel form = this._workflowVM.FormVM.Form;
+            string formDirectory = _workflowVM.FormDirectory;
 
             var settingsService = DependencyService.Get<XSettingsService>();
             var xSettingsModel = settingsService.Get();
 
             var reportService = DependencyService.Get<ReportService>();
-            var reportModel = reportService.Export(xSettingsModel, WorkflowForm, format, WorkflowFormDirectory);
+            var reportModel = reportService.Export(xSettingsModel, form, format, formDirectory);
 
             // A null model or empty path means nothing was written; the user is told instead of
             // opening an empty share sheet.

@@ -54,8 +54,8 @@ namespace WorkLog.Forms.WeekSelector.ViewModels
 
         public string GetWeekTitle()
         { 
-            var sS = DependencyService.Get<XSettingsService>().Get();
-            var startOnMonday = XSettingsUtils.GetBool(sS, "general_week_starts_on_monday", true);
+            var settings = DependencyService.Get<XSettingsService>().Get();
+            var startOnMonday = XSettingsUtils.GetBool(settings, "general_week_starts_on_monday", true);
 
             // The date from GetFirstDayOfWeek is moved one day later when weeks start on Monday.
             // The setting defaults to true when unset.
@@ -66,10 +66,7 @@ namespace WorkLog.Forms.WeekSelector.ViewModels
             // Jan 12.
             var last = d.AddDays(6);
 
-            var str1 = d.ToString("MMM dd, yyy");
-            var str2 = last.ToString("MMM dd, yyy");
-            var str = $"{str1} - {str2}";
-            return str;
+            return $"{d:MMM dd, yyy} - {last:MMM dd, yyy}";
         }
 
         public void Invalidate()

@@ -53,10 +53,7 @@ namespace WorkLog.Forms.WorkLog.ViewModels
         /// </summary>
         public void Invalidate()
         {
-            var x = End - Start;
-            var timeInHours = x.TotalHours;
-
-            Time = timeInHours;
+            Time = (End - Start).TotalHours;
             OnPropertyChanged(nameof(Time));
         }
 

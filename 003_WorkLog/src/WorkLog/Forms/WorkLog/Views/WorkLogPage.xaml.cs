@@ -20,17 +20,10 @@ namespace WorkLog.Forms.WorkLog.Views
 
             this.Title = "Work Log";
 
-            var tab0 = new WeekSelectorView(_vm.WeekSelectorVM);
-            viewWeekSelector.Content = tab0;
-
-            var tab1 = new FormView(_vm.FormVM);
-            viewForm.Content = tab1;
-
-            var tab3 = new ReportView(_vm.ReportVM);
-            viewReport.Content = tab3;
-
-            var tab4 = new Share.Views.ShareView(_vm.ShareVM);
-            viewShare.Content = tab4;
+            viewWeekSelector.Content = new WeekSelectorView(_vm.WeekSelectorVM);
+            viewForm.Content = new FormView(_vm.FormVM);
+            viewReport.Content = new ReportView(_vm.ReportVM);
+            viewShare.Content = new Share.Views.ShareView(_vm.ShareVM);
 
             BindingContext = _vm;
 
