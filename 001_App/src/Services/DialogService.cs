@@ -12,10 +12,7 @@ namespace App.Services
         /// </summary>
         public async Task<string> ActionSheet(string title, string[] buttons)
         {
-            string result =
-                await UserDialogs.Instance.ActionSheetAsync(title, "Cancel", null, null, buttons);
-
-            return result;
+            return await UserDialogs.Instance.ActionSheetAsync(title, "Cancel", null, null, buttons);
         }
 
         /// <summary>
@@ -51,13 +48,11 @@ namespace App.Services
         }
         public async Task<bool> Confirm(string message = "Are you sure?")
         {
-            var value = await UserDialogs.Instance.ConfirmAsync(message, "Alert", "Yes", "No");
-            return value;
+            return await UserDialogs.Instance.ConfirmAsync(message, "Alert", "Yes", "No");
         }
         public async Task<bool> Confirm(string title, string message, string okText, string cancelText)
         {
-            var value = await UserDialogs.Instance.ConfirmAsync(message, title, okText, cancelText);
-            return value;
+            return await UserDialogs.Instance.ConfirmAsync(message, title, okText, cancelText);
         }
 
         /// <summary>
@@ -106,12 +101,10 @@ namespace App.Services
         /// </summary>
         public async Task<T> RunWithIndicator<T>(string text, Func<T> action)
         {
-            T res = await RunWithIndicator<T>(text, Task.Run(() =>
+            return await RunWithIndicator<T>(text, Task.Run(() =>
             {
                 return action.Invoke();
             }));
-
-            return res;
         }
 
         /// <summary>

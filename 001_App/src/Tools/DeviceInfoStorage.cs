@@ -36,8 +36,7 @@ namespace App.Tools
             // Load and Save must build the same path, or the saved Id is never found.
             var folderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             var filePath = Path.Combine(folderPath, "deviceinfo.xml");
-            var obj = new FileStorage().DeSerializeObject<DeviceInfoX>(filePath);
-            return obj;
+            return new FileStorage().DeSerializeObject<DeviceInfoX>(filePath);
         }
 
         void Save(DeviceInfoX info)

@@ -22,10 +22,8 @@ namespace App.Tools
             {
                 if (resource.EndsWith(id, StringComparison.OrdinalIgnoreCase))
                 {
-                    {
-                        stream = assembly.GetManifestResourceStream(resource);
-                        break;
-                    }
+                    stream = assembly.GetManifestResourceStream(resource);
+                    break;
                 }
             }
             return stream;

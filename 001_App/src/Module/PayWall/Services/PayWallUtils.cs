@@ -69,14 +69,13 @@ namespace App.Module.PayWall.Services
             // An empty store result keeps the cache empty, so the lookup retries on the next call.
             if (_foundProducts.Count == 0)
             {
-                var products = await billingService.GetProductInfoList(productIds);
-                _foundProducts = products;
+                _foundProducts = await billingService.GetProductInfoList(productIds);
                 foreach (var product in _foundProducts)
                 {
-                    var platP = platformProducts.FirstOrDefault(platP => platP.sku == product.ProductId);
-                    if (platP != null)
+                    var platformProduct = platformProducts.FirstOrDefault(p => p.sku == product.ProductId);
+                    if (platformProduct != null)
                     {
-                        platP.defaultPrice = product.LocalizedPrice;
+                        platformProduct.defaultPrice = product.LocalizedPrice;
                     }
                 }
             }

@@ -15,10 +15,7 @@ namespace App.Module.Support.Services
         /// </summary>
         public async Task<string> ActionSheet(string title, string[] buttons)
         {
-            string result =
-                await UserDialogs.Instance.ActionSheetAsync(title, "Cancel", null, null, buttons);
-
-            return result;
+            return await UserDialogs.Instance.ActionSheetAsync(title, "Cancel", null, null, buttons);
         }
 
         /// <summary>
@@ -53,13 +50,11 @@ namespace App.Module.Support.Services
         }
         public async Task<bool> Confirm(string message = "Are you sure?")
         {
-            var value = await UserDialogs.Instance.ConfirmAsync(message, "Alert", "Yes", "No");
-            return value;
+            return await UserDialogs.Instance.ConfirmAsync(message, "Alert", "Yes", "No");
         }
         public async Task<bool> Confirm(string title, string message, string okText, string cancelText)
         {
-            var value = await UserDialogs.Instance.ConfirmAsync(message, title, okText, cancelText);
-            return value;
+            return await UserDialogs.Instance.ConfirmAsync(message, title, okText, cancelText);
         }
 
         /// <summary>
@@ -108,12 +103,10 @@ namespace App.Module.Support.Services
         /// </summary>
         public async Task<T> RunWithIndicator<T>(string text, Func<T> action)
         {
-            T res = await RunWithIndicator<T>(text, Task.Run(() =>
+            return await RunWithIndicator<T>(text, Task.Run(() =>
             {
                 return action.Invoke();
             }));
-
-            return res;
         }
 
         /// <summary>

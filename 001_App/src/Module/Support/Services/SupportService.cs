@@ -37,7 +37,7 @@ namespace App.Module.Support.Services
                     // Five-minute timeout; the caller's thread stays blocked for that long at
                     // worst.
                     httpClient.Timeout = new TimeSpan(0, 0, 300);
-                    httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+                    httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue(_mediaType));
 
                     var content = new StringContent(jsonObj, Encoding.UTF8, _mediaType);
 
@@ -46,8 +46,7 @@ namespace App.Module.Support.Services
 
                     if (task.Result.IsSuccessStatusCode)
                     {
-                        var rc = task.Result.Content;
-                        result = rc.ReadAsStringAsync().Result;
+                        result = task.Result.Content.ReadAsStringAsync().Result;
                     }
                 }
             }
