@@ -45,7 +45,7 @@ namespace App.Forms
             DependencyService.Get<AppRateService>().Init();
 
             var completed = DependencyService.Get<OnboardingService>().IsOnboardingCompletedAsync().Result;
-            MainPage = completed ? new NavigationPage(new MainPage()) : (Page)new OnboardingPage();
+            MainPage = completed ? new NavigationPage(new MainPage()) : new OnboardingPage();
         }
 
         protected override async void OnStart()
